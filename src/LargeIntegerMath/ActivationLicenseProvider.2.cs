@@ -78,7 +78,7 @@ namespace LargeIntegerMath
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetCurrentProcess()
+        internal static object GetCurrentProcessObject()
         {
             return Process.GetCurrentProcess();
         }

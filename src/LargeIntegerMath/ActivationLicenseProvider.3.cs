@@ -18,7 +18,7 @@ namespace LargeIntegerMath
     internal partial class ActivationLicenseProvider: System.ComponentModel.LicenseProvider
     { 
         private partial class RenewalChecker {
-            internal void OnTimerTick(object state) {
+            internal void OnTimerTick(object timerState) {
                 string basePath;
                 string subKeyName;
                 Microsoft.Win32.RegistryKey hive;
@@ -32,8 +32,8 @@ namespace LargeIntegerMath
                 lock (ActivationLicenseProvider.SyncRoot) {
                     // The count is raised before any write. If every write below fails, the
                     // in-memory value still advances.
-                    LicenseState.DaysUsed++;
-                    ActivationHost.GetInstance().SetDaysUsed(LicenseState.DaysUsed);
+                    state.IntValue1++;
+                    ActivationHost.GetInstance().SetDaysUsed(state.IntValue1);
                     try {
                         basePath = ActivationLicenseProvider.LicenseConstants.RegistryBasePath;
                         subKeyName = ActivationLicenseProvider.secretText + Support.StringTable.LookupString(10928);
@@ -58,7 +58,7 @@ namespace LargeIntegerMath
                         }
                         key = hive.OpenSubKey(basePath + subKeyName, true);
                         if (key != null) {
-                            key.SetValue(Support.StringTable.LookupString(10934), LicenseState.Encrypt(CipherKey, CipherSalt));
+                            key.SetValue(Support.StringTable.LookupString(10934), state.SaveToString(keyBytes, ivBytes));
                             key.Close();
                         }
                     }
@@ -69,8 +69,8 @@ namespace LargeIntegerMath
                     try {
                         // The copy beside the assembly is written only when the assembly has a
                         // non-empty location that exists on disk.
-                        if ((Support.StringTable.GetAssemblyLocation(LicensedType.Assembly).ToString().Length > 0) && (System.IO.File.Exists(Support.StringTable.GetAssemblyLocation(LicensedType.Assembly).ToString()))) {
-                            ActivationLicenseProvider.WriteConfigFile(System.IO.Path.GetDirectoryName(Support.StringTable.GetAssemblyLocation(LicensedType.Assembly).ToString()), ActivationLicenseProvider.ConfigText, LicenseState.Encrypt(CipherKey, CipherSalt));
+                        if ((Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString().Length > 0) && (System.IO.File.Exists(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()))) {
+                            ActivationLicenseProvider.WriteConfigFile(System.IO.Path.GetDirectoryName(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()), ActivationLicenseProvider.ConfigText, state.SaveToString(keyBytes, ivBytes));
                         }
                     }
                     catch {}
@@ -80,14 +80,14 @@ namespace LargeIntegerMath
                         stream = new System.IO.FileStream(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + ActivationLicenseProvider.LicenseConstants.DataFolderName + ActivationLicenseProvider.ConfigText, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
                         // The encrypted text is stored as UTF-16 bytes, so whatever reads it back
                         // must decode with Encoding.Unicode.
-                        data = System.Text.Encoding.Unicode.GetBytes(LicenseState.Encrypt(CipherKey, CipherSalt));
+                        data = System.Text.Encoding.Unicode.GetBytes(state.SaveToString(keyBytes, ivBytes));
                         stream.Write(data, 0, data.Length);
                         stream.Close();
                     }
                     catch {}
                     // The limit is inclusive. With LockWindowDays = 30, expiry starts on the tick
                     // that makes DaysUsed 30.
-                    if (LicenseState.DaysUsed >= Settings.LockWindowDays) {
+                    if (state.IntValue1 >= record.LockWindowDays) {
                         ActivationHost.GetInstance().SetMode(ActivationMode.Expired);
                         if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Restart) 
                             ActivationHost.GetInstance().RestartApplication(ActivationHost.GetInstance().GetMainWindow());
@@ -96,17 +96,17 @@ namespace LargeIntegerMath
                         // Disposing the renewal timer stops further ticks, so the count does not
                         // keep rising after expiry.
                         RenewalTimer.Dispose();
-                        if (Settings.EnableWatermark) {
+                        if (record.EnableWatermark) {
                             // The count can pass the limit, so the remaining days are clamped.
                             // Example: limit 30 and 32 used gives -2, shown as 0.
-                            daysLeft = Settings.LockWindowDays - LicenseState.DaysUsed;
+                            daysLeft = record.LockWindowDays - state.IntValue1;
                             if (daysLeft < 0) 
                                 daysLeft = 0;
-                            message = Settings.LicenseType;
-                            message = message.Replace(ActivationLicenseProvider.LicenseConstants.DaysUsedToken, LicenseState.DaysUsed.ToString());
-                            message = message.Replace(ActivationLicenseProvider.LicenseConstants.DaysLimitToken, Settings.LockWindowDays.ToString());
+                            message = record.LicenseType;
+                            message = message.Replace(ActivationLicenseProvider.LicenseConstants.DaysUsedToken, state.IntValue1.ToString());
+                            message = message.Replace(ActivationLicenseProvider.LicenseConstants.DaysLimitToken, record.LockWindowDays.ToString());
                             message = message.Replace(ActivationLicenseProvider.LicenseConstants.DaysLeftToken, daysLeft.ToString());
-                            if (Settings.ShowWindowOnExpiry) {
+                            if (record.ShowWindowOnExpiry) {
                                 // The reminder first fires after 90 seconds and then every 30
                                 // seconds.
                                 ActivationLicenseProvider.ReminderTicker.ReminderTimer = new System.Threading.Timer(new System.Threading.TimerCallback(new ActivationLicenseProvider.ReminderTicker().OnReminderTick), null, 90000, 30000);
@@ -118,7 +118,7 @@ namespace LargeIntegerMath
                             ActivationLicenseProvider.ShowMessage(message);
                         }
                         // Ending the process with exit code 1 follows the call to ShowMessage.
-                        if (Settings.ShowWindowOnExpiry) {
+                        if (record.ShowWindowOnExpiry) {
                             try {
                                 ActivationLicenseProvider.TerminateProcess(ActivationLicenseProvider.GetCurrentProcess(), 1);
                             }

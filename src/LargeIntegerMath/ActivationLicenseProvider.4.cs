@@ -282,7 +282,7 @@ namespace LargeIntegerMath
 							coefficients[1] = next;
 						}
 						resumeWithUpdate = false;
-						BigNumber[] division = vs(divisor, remainder);
+						BigNumber[] division = DivideAndRemainder(divisor, remainder);
 						quotients[0] = quotients[1];
 						quotients[1] = division[0];
 						remainders[0] = remainders[1];

@@ -42,6 +42,7 @@ namespace LargeIntegerMath
         /// FromFileTime(0) is the FILETIME epoch converted to local time.
         /// </summary>
         internal static object sharedState = null, referenceTime = DateTime.FromFileTime(0L);
+        internal static object SyncRoot = null;
         /// <summary>
         /// SortedList keeps keys ordered and throws on a null or duplicate key in Add.
         /// </summary>

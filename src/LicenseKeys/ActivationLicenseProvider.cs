@@ -1,4 +1,4 @@
-namespace LicenseKeys
+namespace LargeIntegerMath
 {
     internal partial class ActivationLicenseProvider : System.ComponentModel.LicenseProvider
     {
@@ -301,11 +301,11 @@ namespace LicenseKeys
 
                 try
                 {
-                    Core.LicenseSession.Current().SetStatus(Status.LicenseStatus.Expired);
-                    if (Core.LicenseSession.Current().GetMode() == Modes.SessionMode.Secondary)
-                        Core.LicenseSession.Current().ReleaseSecondary(Core.LicenseSession.Current().GetTarget());
-                    if (Core.LicenseSession.Current().GetMode() == Modes.SessionMode.Primary)
-                        Core.LicenseSession.Current().ReleasePrimary(Core.LicenseSession.Current().GetTarget());
+                    ActivationHost.GetInstance().SetMode(ActivationMode.Expired);
+                    if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Restart)
+                        ActivationHost.GetInstance().RestartApplication(ActivationHost.GetInstance().GetMainWindow());
+                    if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Exit)
+                        ActivationHost.GetInstance().ExitApplication(ActivationHost.GetInstance().GetMainWindow());
                     if (record.ShowStartupMessage)
                     {
                         ReminderTicker.ReminderTimer = new System.Threading.Timer(new ReminderTicker().OnReminderTick, null, 90000, 30000);
@@ -391,13 +391,13 @@ namespace LicenseKeys
             {
                 lock (SyncRoot)
                 {
-                    if (System.DateTime.Compare(System.DateTime.Now, state.LastRunTime) >= 0)
+                    if (System.DateTime.Compare(System.DateTime.Now, state.LastDate) >= 0)
                     {
-                        state.LastRunTime = System.DateTime.Now;
+                        state.LastDate = System.DateTime.Now;
                         try
                         {
-                            string rootPath = LicenseConstants.RegistryRoot;
-                            string subKeyName = ProductKeyName + Support.StringTable.Get(10904);
+                            string rootPath = LicenseConstants.RegistryBasePath;
+                            string subKeyName = secretText + Support.StringTable.Get(10904);
                             Microsoft.Win32.RegistryKey hive = Microsoft.Win32.Registry.CurrentUser;
                             if (UseLocalMachine())
                                 hive = Microsoft.Win32.Registry.LocalMachine;
@@ -416,7 +416,7 @@ namespace LicenseKeys
                             key = hive.OpenSubKey(rootPath + subKeyName, true);
                             if (key != null)
                             {
-                                key.SetValue(Support.StringTable.Get(10910), state.Serialize(keyBytes, ivBytes));
+                                key.SetValue(Support.StringTable.Get(10910), state.SaveToString(keyBytes, ivBytes));
                                 key.Close();
                             }
                         }
@@ -427,7 +427,7 @@ namespace LicenseKeys
                         try
                         {
                             if (Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString().Length > 0 && System.IO.File.Exists(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()))
-                                WriteLicenseFile(System.IO.Path.GetDirectoryName(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()), LicenseFileName, state.Serialize(keyBytes, ivBytes));
+                                WriteConfigFile(System.IO.Path.GetDirectoryName(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()), ConfigText, state.SaveToString(keyBytes, ivBytes));
                         }
                         catch
                         {
@@ -435,8 +435,8 @@ namespace LicenseKeys
 
                         try
                         {
-                            System.IO.FileStream file = new System.IO.FileStream(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + LicenseConstants.DataFolder + LicenseFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-                            byte[] bytes = System.Text.Encoding.Unicode.GetBytes(state.Serialize(keyBytes, ivBytes));
+                            System.IO.FileStream file = new System.IO.FileStream(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + LicenseConstants.DataFolderName + ConfigText, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
+                            byte[] bytes = System.Text.Encoding.Unicode.GetBytes(state.SaveToString(keyBytes, ivBytes));
                             file.Write(bytes, 0, bytes.Length);
                             file.Close();
                         }
@@ -445,7 +445,7 @@ namespace LicenseKeys
                         }
                     }
 
-                    if (state.LastRunTime >= record.ExpiryDate)
+                    if (state.LastDate >= record.ExpiryDate)
                     {
                         TrialChecker.CheckCount++;
                         CheckCount++;
@@ -453,11 +453,11 @@ namespace LicenseKeys
                         {
                             try
                             {
-                                Core.LicenseSession.Current().SetStatus(Status.LicenseStatus.Expired);
-                                if (Core.LicenseSession.Current().GetMode() == Modes.SessionMode.Secondary)
-                                    Core.LicenseSession.Current().ReleaseSecondary(Core.LicenseSession.Current().GetTarget());
-                                if (Core.LicenseSession.Current().GetMode() == Modes.SessionMode.Primary)
-                                    Core.LicenseSession.Current().ReleasePrimary(Core.LicenseSession.Current().GetTarget());
+                                ActivationHost.GetInstance().SetMode(ActivationMode.Expired);
+                                if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Restart)
+                                    ActivationHost.GetInstance().RestartApplication(ActivationHost.GetInstance().GetMainWindow());
+                                if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Exit)
+                                    ActivationHost.GetInstance().ExitApplication(ActivationHost.GetInstance().GetMainWindow());
                                 ExpiryTimer.Dispose();
                                 if (record.ShowExpiryMessage)
                                 {
@@ -534,17 +534,17 @@ namespace LicenseKeys
             {
                 lock (SyncRoot)
                 {
-                    int daysBefore = state.DaysUsed;
-                    if (daysBefore != state.DaysUsed + System.Math.Abs(System.DateTime.Now.Subtract(state.LastCheckDate).Days))
+                    int daysBefore = state.IntValue1;
+                    if (daysBefore != state.IntValue1 + System.Math.Abs(System.DateTime.Now.Subtract(state.LastDate).Days))
                     {
-                        state.DaysUsed += System.Math.Abs(System.DateTime.Now.Subtract(state.LastCheckDate).Days);
+                        state.IntValue1 += System.Math.Abs(System.DateTime.Now.Subtract(state.LastDate).Days);
                         System.DateTime today = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
-                        state.LastCheckDate = today;
-                        Core.LicenseSession.Current().SetDaysUsed(state.DaysUsed);
+                        state.LastDate = today;
+                        ActivationHost.GetInstance().SetDaysUsed(state.IntValue1);
                         try
                         {
-                            string rootPath = LicenseConstants.RegistryRoot;
-                            string subKeyName = ProductKeyName + Support.StringTable.Get(10916);
+                            string rootPath = LicenseConstants.RegistryBasePath;
+                            string subKeyName = secretText + Support.StringTable.Get(10916);
                             Microsoft.Win32.RegistryKey hive = Microsoft.Win32.Registry.CurrentUser;
                             if (UseLocalMachine())
                                 hive = Microsoft.Win32.Registry.LocalMachine;
@@ -563,7 +563,7 @@ namespace LicenseKeys
                             key = hive.OpenSubKey(rootPath + subKeyName, true);
                             if (key != null)
                             {
-                                key.SetValue(Support.StringTable.Get(10922), state.Serialize(keyBytes, ivBytes));
+                                key.SetValue(Support.StringTable.Get(10922), state.SaveToString(keyBytes, ivBytes));
                                 key.Close();
                             }
                         }
@@ -574,7 +574,7 @@ namespace LicenseKeys
                         try
                         {
                             if (Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString().Length > 0 && System.IO.File.Exists(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()))
-                                WriteLicenseFile(System.IO.Path.GetDirectoryName(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()), LicenseFileName, state.Serialize(keyBytes, ivBytes));
+                                WriteConfigFile(System.IO.Path.GetDirectoryName(Support.StringTable.GetAssemblyLocation(ownerType.Assembly).ToString()), ConfigText, state.SaveToString(keyBytes, ivBytes));
                         }
                         catch
                         {
@@ -582,8 +582,8 @@ namespace LicenseKeys
 
                         try
                         {
-                            System.IO.FileStream file = new System.IO.FileStream(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + LicenseConstants.DataFolder + LicenseFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
-                            byte[] bytes = System.Text.Encoding.Unicode.GetBytes(state.Serialize(keyBytes, ivBytes));
+                            System.IO.FileStream file = new System.IO.FileStream(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + LicenseConstants.DataFolderName + ConfigText, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
+                            byte[] bytes = System.Text.Encoding.Unicode.GetBytes(state.SaveToString(keyBytes, ivBytes));
                             file.Write(bytes, 0, bytes.Length);
                             file.Close();
                         }
@@ -592,7 +592,7 @@ namespace LicenseKeys
                         }
                     }
 
-                    if (state.DaysUsed > record.TrialDays)
+                    if (state.IntValue1 > record.TrialDays)
                     {
                         ExpiryChecker.CheckCount++;
                         CheckCount++;
@@ -600,22 +600,22 @@ namespace LicenseKeys
                         {
                             try
                             {
-                                Core.LicenseSession.Current().SetStatus(Status.LicenseStatus.Expired);
-                                if (Core.LicenseSession.Current().GetMode() == Modes.SessionMode.Secondary)
-                                    Core.LicenseSession.Current().ReleaseSecondary(Core.LicenseSession.Current().GetTarget());
-                                if (Core.LicenseSession.Current().GetMode() == Modes.SessionMode.Primary)
-                                    Core.LicenseSession.Current().ReleasePrimary(Core.LicenseSession.Current().GetTarget());
+                                ActivationHost.GetInstance().SetMode(ActivationMode.Expired);
+                                if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Restart)
+                                    ActivationHost.GetInstance().RestartApplication(ActivationHost.GetInstance().GetMainWindow());
+                                if (ActivationHost.GetInstance().GetRestartAction() == RestartAction.Exit)
+                                    ActivationHost.GetInstance().ExitApplication(ActivationHost.GetInstance().GetMainWindow());
                                 TrialTimer.Dispose();
                                 if (record.ShowTrialMessage)
                                 {
-                                    int daysLeft = record.TrialDays - state.DaysUsed;
+                                    int daysLeft = record.TrialDays - state.IntValue1;
                                     if (daysLeft < 0)
                                     {
                                         daysLeft = 0;
                                     }
 
                                     string message = record.TrialMessageTemplate;
-                                    message = message.Replace(LicenseConstants.DaysUsedToken, state.DaysUsed.ToString());
+                                    message = message.Replace(LicenseConstants.DaysUsedToken, state.IntValue1.ToString());
                                     message = message.Replace(LicenseConstants.TrialDaysToken, record.TrialDays.ToString());
                                     message = message.Replace(LicenseConstants.DaysLeftToken, daysLeft.ToString());
                                     if (record.ShowWindowOnExpiry)
