@@ -371,5 +371,62 @@ namespace AnnotationEngine
 				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2242), resourceCulture);
 			}
 		}
+
+		/// <summary>
+		/// The keys below are plain resource names in Literals.resx, not string-table offsets.
+		/// </summary>
+		internal static string StreamStatus {
+			get {
+				return ResourceManager.GetString("StreamStatus", resourceCulture);
+			}
+		}
+
+		internal static string FailedToLoadPDFLDocFromFile {
+			get {
+				return ResourceManager.GetString("FailedToLoadPDFLDocFromFile", resourceCulture);
+			}
+		}
+
+		internal static string FailedToLoadPDFLDocFromStream {
+			get {
+				return ResourceManager.GetString("FailedToLoadPDFLDocFromStream", resourceCulture);
+			}
+		}
+
+		internal static string ExternalLibraryOption {
+			get {
+				return ResourceManager.GetString("ExternalLibraryOption", resourceCulture);
+			}
+		}
+
+		internal static string BookMarkNameChange {
+			get {
+				return ResourceManager.GetString("BookMarkNameChange", resourceCulture);
+			}
+		}
+
+		internal static string PDFLCouldNotOpenRedactedFile {
+			get {
+				return ResourceManager.GetString("PDFLCouldNotOpenRedactedFile", resourceCulture);
+			}
+		}
+
+		internal static string PDFFontName {
+			get {
+				return ResourceManager.GetString("PDFFontName", resourceCulture);
+			}
+		}
+
+		internal static string PDFLCouldNotSaveToFile {
+			get {
+				return ResourceManager.GetString("PDFLCouldNotSaveToFile", resourceCulture);
+			}
+		}
+
+		internal static string PDFLCouldNotSaveToStream {
+			get {
+				return ResourceManager.GetString("PDFLCouldNotSaveToStream", resourceCulture);
+			}
+		}
 	}
 }

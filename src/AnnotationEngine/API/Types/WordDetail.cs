@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Datalogics.PDFL;
+using Color = System.Drawing.Color;
 
 namespace AnnotationEngine.API.Types
 {

@@ -10,6 +10,7 @@ using AnnotationEngine.Domain.Engine;
 using AnnotationEngine.API.Types;
 
 using Graphics = System.Drawing.Graphics;
+using Color = System.Drawing.Color;
 using System.Drawing;
 
 
@@ -216,7 +217,7 @@ namespace AnnotationEngine.Domain.Phrase
         private Int32 Position_In_AllWords_In_orginal_readable_text(String text, Int32 start_position_from_match)
         {
             if (start_position_from_match > text.Length)
-                throw new ArgumentException(AnnotationEngine.API.Literals.PhrasePosLargerThanStringLength);
+                throw new ArgumentException(AnnotationEngine.Literals.PhrasePosLargerThanStringLength);
             
             int skips = 0;
             int pos = 0;
@@ -232,7 +233,7 @@ namespace AnnotationEngine.Domain.Phrase
                     pos++;
                 curpos++;
                 if (curpos > text.Length)
-                    throw new ArgumentException(AnnotationEngine.API.Literals.PhrasePosLargerThanStringLength);
+                    throw new ArgumentException(AnnotationEngine.Literals.PhrasePosLargerThanStringLength);
             }
 
             return curpos - 1;
