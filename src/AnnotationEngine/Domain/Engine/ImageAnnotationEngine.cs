@@ -409,9 +409,12 @@ namespace AnnotationEngine.Domain.Engine
                     encoderParameters.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, 80L);
                     encoderParameters.Param[1] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.ColorDepth, 8L);
 
-                image.Save(objStream, enc, encoderParameters);
+                // The TIFF encoder with its parameters serves a TIFF request; any other format is
+                // saved once, as asked.
+                if (saveFormat.Equals(System.Drawing.Imaging.ImageFormat.Tiff))
+                    image.Save(objStream, enc, encoderParameters);
                 //End Compression
-
+                else
 				image.Save(objStream, saveFormat);
 				return objStream.ToArray();
 			}
