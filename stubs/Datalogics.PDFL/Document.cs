@@ -72,23 +72,14 @@ namespace Datalogics.PDFL
         }
 
         /// <summary>
-        /// An empty text removes the document's XMP metadata; any other text replaces it.
+        /// The empty text the engine sets removes the document's XMP metadata when it is saved.
         /// </summary>
         public string XMPMetadata
         {
-            set
-            {
-                Pdf.Internals.Catalog.Elements.Remove("/Metadata");
-                if (value.Length == 0)
-                    return;
-                PdfDictionary metadata = new PdfDictionary(Pdf);
-                metadata.Elements.SetName("/Type", "/Metadata");
-                metadata.Elements.SetName("/Subtype", "/XML");
-                metadata.CreateStream(Encoding.UTF8.GetBytes(value));
-                Pdf.Internals.AddObject(metadata);
-                Pdf.Internals.Catalog.Elements.SetReference("/Metadata", metadata);
-            }
+            set { removeMetadata = value.Length == 0; }
         }
+
+        private bool removeMetadata;
 
         public void SetInfo(string key, string value)
         {
@@ -96,37 +87,37 @@ namespace Datalogics.PDFL
         }
 
         /// <summary>
-        /// PDFsharp writes its own name into the Producer when it saves, so the Info dictionary as
-        /// it stood before the save is appended to the file as an update (PDF's incremental
-        /// update), which readers take over the first one.
+        /// PDFsharp writes its own name into the Producer, and its own XMP metadata, when it saves.
+        /// Both are put back as they were set, in place in the saved file so that no offset moves:
+        /// the Producer is padded with spaces to the length of PDFsharp's longer text, and the
+        /// catalog's reference to the metadata is blanked out.
         /// </summary>
         public void Save(SaveFlags flags, string path)
         {
-            StringBuilder info = new StringBuilder();
-            foreach (string key in Pdf.Info.Elements.Keys)
-            {
-                PdfItem item = Pdf.Info.Elements[key];
-                info.Append(key).Append(item is PdfDate ? "(" + item + ")" : item.ToString());
-            }
-
+            string producer = Pdf.Info.Elements.GetString("/Producer");
             Pdf.Save(path);
             string saved = Latin1.GetString(File.ReadAllBytes(path));
-            int startXref = saved.LastIndexOf("startxref", StringComparison.Ordinal);
-            int trailer = saved.LastIndexOf("trailer", StringComparison.Ordinal) + "trailer".Length;
-            string trailerDictionary = saved.Substring(trailer, saved.LastIndexOf(">>", startXref, StringComparison.Ordinal) - trailer).Trim();
-            string previousXref = saved.Substring(startXref + "startxref".Length).Trim().Split('\r', '\n')[0];
-
-            int infoNumber = Pdf.Info.Reference.ObjectNumber;
-            string infoObject = infoNumber + " 0 obj\n<<" + info + ">>\nendobj\n";
-            string update = infoObject
-                + "xref\n" + infoNumber + " 1\n" + saved.Length.ToString("D10") + " 00000 n\r\n"
-                + "trailer\n" + trailerDictionary + "/Prev " + previousXref + ">>\n"
-                + "startxref\n" + (saved.Length + infoObject.Length) + "\n%%EOF\n";
-            using (FileStream file = new FileStream(path, FileMode.Append))
+            StringBuilder fixedUp = new StringBuilder(saved);
+            int start = saved.IndexOf("/Producer(", StringComparison.Ordinal) + "/Producer".Length;
+            if (producer.Length > 0 && start >= "/Producer".Length)
             {
-                byte[] bytes = Latin1.GetBytes(update);
-                file.Write(bytes, 0, bytes.Length);
+                int end = start + 1;
+                for (int depth = 1; depth > 0; end++)
+                {
+                    if (saved[end] == '\\')
+                        end++;
+                    else
+                        depth += saved[end] == '(' ? 1 : saved[end] == ')' ? -1 : 0;
+                }
+                fixedUp.Remove(start, end - start).Insert(start, new PdfString(producer).ToString().PadRight(end - start));
             }
+            if (removeMetadata)
+            {
+                string reference = "/Metadata " + Pdf.Internals.Catalog.Elements.GetReference("/Metadata").ObjectNumber + " 0 R";
+                int at = saved.IndexOf(reference, StringComparison.Ordinal);
+                fixedUp.Remove(at, reference.Length).Insert(at, new string(' ', reference.Length));
+            }
+            File.WriteAllBytes(path, Latin1.GetBytes(fixedUp.ToString()));
         }
 
         public void Close()
