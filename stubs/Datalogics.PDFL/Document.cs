@@ -98,10 +98,10 @@ namespace Datalogics.PDFL
             Pdf.Save(path);
             string saved = Latin1.GetString(File.ReadAllBytes(path));
             StringBuilder fixedUp = new StringBuilder(saved);
-            int start = saved.IndexOf("/Producer(", StringComparison.Ordinal) + "/Producer".Length;
-            if (producer.Length > 0 && start >= "/Producer".Length)
+            int producerAt = saved.IndexOf("/Producer(", StringComparison.Ordinal);
+            if (producer.Length > 0 && producerAt >= 0)
             {
-                int end = start + 1;
+                int start = producerAt + "/Producer".Length, end = start + 1;
                 for (int depth = 1; depth > 0; end++)
                 {
                     if (saved[end] == '\\')
@@ -285,8 +285,8 @@ namespace Datalogics.PDFL
             V = v;
         }
 
-        public double H { get; set; }
-        public double V { get; set; }
+        public double H { get; private set; }
+        public double V { get; private set; }
     }
 
     public class Quad

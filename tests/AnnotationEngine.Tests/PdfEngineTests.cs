@@ -98,11 +98,11 @@ namespace AnnotationEngine.Tests
             using (UglyToad.PdfPig.PdfDocument saved = Saved(engine))
             {
                 UglyToad.PdfPig.Content.Page page = saved.GetPage(1);
-                Annotation highlight = Assert.Single(page.ExperimentalAccess.GetAnnotations());
+                Annotation highlight = Assert.Single(page.GetAnnotations());
                 Assert.Equal(AnnotationType.Highlight, highlight.Type);
                 Assert.Equal(2, highlight.QuadPoints.Count);
                 Assert.Equal("[ 1, 1, 0.25 ]", highlight.AnnotationDictionary.Data["C"].ToString());
-                Assert.Empty(saved.GetPage(2).ExperimentalAccess.GetAnnotations());
+                Assert.Empty(saved.GetPage(2).GetAnnotations());
 
                 var words = page.GetWords().ToDictionary(w => w.Text, w => w.BoundingBox);
                 Assert.True(words["HeadLeft"].Bottom > page.Height - 20 && words["HeadMiddle"].Left > words["HeadLeft"].Right && words["HeadRight"].Left > words["HeadMiddle"].Right);
