@@ -187,7 +187,7 @@ namespace Datalogics.PDFL
                 resources.Elements["/ExtGState"] = states;
                 prefix = "/GSMultiply gs\n";
             }
-            form.CreateStream(Document.Latin1.GetBytes(prefix + Document.Latin1.GetString(ContentWriter.Write(elements, resources))));
+            form.CreateStream(Document.Latin1.GetBytes(prefix + ContentWriter.Write(elements, resources)));
             document.Internals.AddObject(form);
             return form;
         }
@@ -198,7 +198,7 @@ namespace Datalogics.PDFL
     /// </summary>
     internal static class ContentWriter
     {
-        internal static byte[] Write(IEnumerable<Element> elements, PdfDictionary resources)
+        internal static string Write(IEnumerable<Element> elements, PdfDictionary resources)
         {
             StringBuilder ops = new StringBuilder();
             foreach (Element element in elements)
@@ -228,7 +228,7 @@ namespace Datalogics.PDFL
                     ops.Append(fill && stroke ? "B" : fill ? "f" : stroke ? "S" : "n").Append("\nQ\n");
                 }
             }
-            return Document.Latin1.GetBytes(ops.ToString());
+            return ops.ToString();
         }
 
         private static string FontResource(Font font, PdfDictionary resources)

@@ -164,9 +164,9 @@ namespace Datalogics.PDFL
         /// </summary>
         public void UpdateContent()
         {
-            byte[] added = ContentWriter.Write(Content.Elements, PdfPage.Resources);
+            string added = ContentWriter.Write(Content.Elements, PdfPage.Resources);
             byte[] old = ContentReader.ReadContent(PdfPage).ToContent();
-            byte[] all = Document.Latin1.GetBytes("q\n" + Document.Latin1.GetString(old) + "\nQ\n" + Document.Latin1.GetString(added));
+            byte[] all = Document.Latin1.GetBytes("q\n" + Document.Latin1.GetString(old) + "\nQ\n" + added);
             PdfPage.Contents.ReplaceContent(ContentReader.ReadContent(all));
             Content = new Content();
         }
