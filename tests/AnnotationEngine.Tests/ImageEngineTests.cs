@@ -29,6 +29,38 @@ namespace AnnotationEngine.Tests
             }
         }
 
+        /// <summary>
+        /// An uncompressed RGB TIFF, 100 px square, with one page of one colour for each colour given.
+        /// </summary>
+        private static byte[] Tiff(params Color[] pages)
+        {
+            const int side = 100, entries = 9, directory = 2 + entries * 12 + 4, pixels = side * side * 3;
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(stream);
+            writer.Write(0x002A4949);
+            writer.Write(8);
+            for (int p = 0; p < pages.Length; p++)
+            {
+                int start = (int)stream.Position;
+                writer.Write((short)entries);
+                foreach (int[] tag in new[] { new[] { 256, 3, 1, side }, new[] { 257, 3, 1, side }, new[] { 258, 3, 3, start + directory },
+                    new[] { 259, 3, 1, 1 }, new[] { 262, 3, 1, 2 }, new[] { 273, 4, 1, start + directory + 6 }, new[] { 277, 3, 1, 3 },
+                    new[] { 278, 3, 1, side }, new[] { 279, 4, 1, pixels } })
+                {
+                    writer.Write((short)tag[0]);
+                    writer.Write((short)tag[1]);
+                    writer.Write(tag[2]);
+                    writer.Write(tag[3]);
+                }
+                writer.Write(p + 1 < pages.Length ? start + directory + 6 + pixels : 0);
+                writer.Write(0x00080008);
+                writer.Write((short)8);
+                for (int i = 0; i < side * side; i++)
+                    writer.Write(new[] { pages[p].R, pages[p].G, pages[p].B });
+            }
+            return stream.ToArray();
+        }
+
         private static Bitmap Produce(byte[] image, PageModification modification)
         {
             ImageAnnotationEngine engine = Fixtures.ImageEngine();
@@ -67,11 +99,39 @@ namespace AnnotationEngine.Tests
             fromFile.LoadFromFile(path);
             ImageAnnotationEngine fromStream = Fixtures.ImageEngine();
             fromStream.LoadFromStream(File.ReadAllBytes(path));
+            MemoryStream gif = new MemoryStream();
+            Image.FromFile(path).Save(gif, ImageFormat.Gif);
+            ImageAnnotationEngine fromPalette = Fixtures.ImageEngine();
+            fromPalette.LoadFromStream(gif.ToArray());
 
             Assert.Equal(path, fromFile.FileName);
             Assert.NotEqual("", fromStream.FileName);
-            foreach (ImageAnnotationEngine engine in new[] { fromFile, fromStream })
+            foreach (ImageAnnotationEngine engine in new[] { fromFile, fromStream, fromPalette })
                 Assert.Equal(new[] { 1, 320, 200 }, new[] { engine.NumberOfPages, engine.PageWidth, engine.PageHeight });
+        }
+
+        [Fact]
+        public void EachPageOfAMultiPageTiffIsCountedAndAnnotated()
+        {
+            ImageAnnotationEngine engine = Fixtures.ImageEngine();
+            engine.LoadFromFile(Fixtures.TempFile(Png(Color.White, 100, 100)));
+            Assert.Equal(1, engine.NumberOfPages);
+            engine.LoadFromFile(Fixtures.TempFile(Tiff(Color.Red, Color.Lime, Color.Blue)));
+            Assert.Equal(3, engine.NumberOfPages);
+            PageModification second = new PageModification { PageNumber = 2 };
+            second.Redactions.Add(Box(10, 10, 50, 50, Color.Black, ""));
+            engine.PageModifications = new List<PageModification> { second };
+
+            engine.ProduceDocument();
+            string output = Path.GetTempFileName();
+            engine.SaveToFile(output, ImageFormat.Tiff);
+
+            using (Bitmap result = new Bitmap(output))
+            {
+                Assert.Equal(Color.Red.ToArgb(), result.GetPixel(20, 20).ToArgb());
+                result.SelectActiveFrame(FrameDimension.Page, 1);
+                Assert.Equal(new[] { Color.Black.ToArgb(), Color.Lime.ToArgb() }, new[] { result.GetPixel(20, 20).ToArgb(), result.GetPixel(80, 80).ToArgb() });
+            }
         }
 
         [Fact]

@@ -72,6 +72,9 @@ namespace AnnotationEngine.Tests
             Assert.True(found.Quads[0].BottomLeft.H >= 152 && found.Quads[1].TopRight.H <= 310);
             Assert.Empty(Find(engine, "missing"));
             Assert.Empty(Find(engine, ""));
+
+            PdfAnnotationEngine numbered = Loaded(Fixtures.Pdf(new[] { "Page", "2", "of", "3" }));
+            Assert.Equal(4, Find(numbered, "Page (?<PageNumber>(1)) of 3").Single().Quads.Count);
         }
 
         [Fact]

@@ -68,13 +68,12 @@ namespace AnnotationEngine.Domain.Engine
 		{
 			get { 
 				
-				// The page count is cached after the first nonzero result. A later load does not
-				// reset it.
+				// The page count is cached after the first nonzero result. Each load resets it.
 				if (_numPages == 0) {
 					ThrowIfFileNotSelected();
 				
-					// Counts frame dimensions of the image, not frames within a dimension.
-					_numPages = _image.FrameDimensionsList.Count(); 
+					// Counts the frames within the image's first frame dimension, the pages of a TIFF.
+					_numPages = _image.GetFrameCount(new FrameDimension(_image.FrameDimensionsList[0])); 
 					
 					if (_numPages == 0) throw new System.IO.IOException(Literals.PageCountFailed);
 				}
@@ -104,7 +103,8 @@ namespace AnnotationEngine.Domain.Engine
 
 			int pages = NumberOfPages;
 
-			for (int currPage = 1; currPage <= pages; currPage++)
+			// A header or footer leaves the image one page (see AddWhiteSpace), so the loop ends there.
+			for (int currPage = 1; currPage <= pages && currPage <= _image.GetFrameCount(new FrameDimension(_image.FrameDimensionsList[0])); currPage++)
 			{
 				// Pages without an entry get a blank modification, so the loop below always has
 				// lists to test.
@@ -113,7 +113,8 @@ namespace AnnotationEngine.Domain.Engine
 				//Found current page annotations - do redaction and highlight
 				if (pm.Redactions.Count > 0 || pm.Highlights.Count > 0)
 				{
-					// Always draws on the image's active frame, whatever currPage is.
+					// Draws on the frame of currPage.
+					_image.SelectActiveFrame(new FrameDimension(_image.FrameDimensionsList[0]), currPage - 1);
 					Graphics g = Graphics.FromImage(_image);
 
 					//Do Redactions
@@ -133,6 +134,8 @@ namespace AnnotationEngine.Domain.Engine
 				if(pm.Footer != null || pm.Header != null)
 					AddHeaderFooter(pm);
 			}
+			// A save in a format of one page writes the first page, as before any frame was selected.
+			_image.SelectActiveFrame(new FrameDimension(_image.FrameDimensionsList[0]), 0);
 		}
 
 		/// <summary>
@@ -145,6 +148,8 @@ namespace AnnotationEngine.Domain.Engine
 			{
 				// Cleared first so that a failed load leaves the engine reporting no file loaded.
 				_fileName = string.Empty;
+				_numPages = 0;
+				if (_image != null) _image.Dispose();
 				// Image.FromFile keeps the file locked for as long as the bitmap lives.
 				_image = (Bitmap)Image.FromFile(fileName, _useEmbeddedColorManagement);
 				_fileName = fileName;
@@ -164,14 +169,16 @@ namespace AnnotationEngine.Domain.Engine
 			try
 			{
 				_fileName = string.Empty;
+				_numPages = 0;
+				if (_image != null) _image.Dispose();
 				// The decoded bitmap is copied into a fresh one so the decoded copy can be
 				// disposed here.
 				Bitmap inImage = ConvertByteToBitmap(objData);
 
-				_image = new Bitmap(inImage.Width, inImage.Height, inImage.PixelFormat);
+				// Graphics.FromImage throws for indexed pixel formats, so such images are copied
+				// into 32-bit colour.
+				_image = new Bitmap(inImage.Width, inImage.Height, (inImage.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : inImage.PixelFormat);
 
-				// Graphics.FromImage throws for indexed pixel formats, so such images end up in
-				// the catch below.
 				Graphics g = Graphics.FromImage(_image);
 				g.DrawImage(inImage, new Point(0, 0));
 				g.Dispose();
@@ -318,8 +325,8 @@ namespace AnnotationEngine.Domain.Engine
                 if (red.RedactionColor == Color.Black) b = new SolidBrush(Color.White);
                 else b = new SolidBrush(Color.Black);
 
-                // Sized from the whole visible area's height, not the box. Images under 84 px high
-                // give size 0, and Font throws for that.
+                // Sized from the whole visible area's height, not the box. Images under 167 px high
+                // give the smallest size, 1.
                 int FSize = CalculateTextSize((int)g.VisibleClipBounds.Height);
                 Font f = new Font("Arial", FSize);
                 g.DrawString(red.Label, f, b, r);
@@ -500,9 +507,10 @@ namespace AnnotationEngine.Domain.Engine
 		/// <returns>The calculated size.</returns>
 		private int CalculateTextSize(int srcPageHeight)
 		{
-			// 12 units of font size for every 1000 px of height, truncated to a whole number.
+			// 12 units of font size for every 1000 px of height, truncated to a whole number and
+			// at least 1, as Font takes no size 0.
 			double fBase = 12;
-			return (int)(fBase * (srcPageHeight / 1000f));
+			return Math.Max(1, (int)(fBase * (srcPageHeight / 1000f)));
 		}
 
 		/// <summary>

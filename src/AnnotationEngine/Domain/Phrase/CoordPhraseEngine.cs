@@ -67,16 +67,17 @@ namespace AnnotationEngine.Domain.Phrase
                 currentpage = pageNumber;
             }
             // The phrase is reduced to letters and digits only, so "Page 1, of" is searched as
-            // "Page1of".
+            // "Page1of". The page-number placeholder is looked for before, as this drops its symbols.
             String phraseToCheck = phrase.Replace("\r", "");
+            String placeholder = Regex.Match(phraseToCheck, patternString).Value;
             phraseToCheck = RemoveSpaces(phraseToCheck);
             phraseToCheck = phraseToCheck.Replace("\r\\n", "\r\\s*\\n");
             String regexString = "";
 
-            if (phraseToCheck.Contains(patternString))
+            if (placeholder.Length > 0)
             {
                 regexString = "(" +
-                phraseToCheck.Replace(patternString, "(?<PageNumber>[I|V|X|L|C|M]*|\\d*)")  +
+                phraseToCheck.Replace(RemoveSpaces(placeholder), "(?<PageNumber>[I|V|X|L|C|M]*|\\d*)")  +
                 ")";
                 if (regexString.Contains("PageNumber"))
                     regexString = regexString.Replace("PageNumber", "PageNumberStart");
@@ -122,9 +123,8 @@ namespace AnnotationEngine.Domain.Phrase
                         r.Quads = quads;
                         r.RedactionColor = Color.Black;
                         rects.Add(r);
-                        // The literal "\\r\\n" is 4 characters long, so the offset moves by the
-                        // line length plus 4.
-                        lineCurpos += aLine.Length + "\\r\\n".Length;
+                        // The offset moves by the line length plus the "\n" it was split on.
+                        lineCurpos += aLine.Length + "\n".Length;
                     }
 
                     cursorPos = endPos + 1;
