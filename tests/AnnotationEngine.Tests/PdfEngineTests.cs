@@ -49,6 +49,8 @@ namespace AnnotationEngine.Tests
 
             Assert.Equal(2, fromFile.NumberOfPages);
             Assert.Equal(2, fromStream.NumberOfPages);
+            fromFile.LoadFromStream(Fixtures.Pdf(HelloSecretWorld));
+            Assert.Equal(1, fromFile.NumberOfPages);
         }
 
         [Fact]
@@ -154,6 +156,11 @@ namespace AnnotationEngine.Tests
 
             using (UglyToad.PdfPig.PdfDocument saved = UglyToad.PdfPig.PdfDocument.Open(engine.SaveToStream()))
                 Assert.Contains(saved.GetPage(1).GetWords(), w => w.Text == "StreamFooter");
+
+            PdfAnnotationEngine fromFile = Loaded(Fixtures.Pdf(HelloSecretWorld), first);
+            string source = fromFile.FileName;
+            fromFile.SaveToStream();
+            Assert.True(File.Exists(source));
         }
 
         [Fact]

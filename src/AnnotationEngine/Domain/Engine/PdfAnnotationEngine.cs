@@ -137,11 +137,11 @@ namespace AnnotationEngine.Domain.Engine
 
         /// <summary>
         /// The array is held by reference and not copied, so changing it after this call changes
-        /// what is later loaded. _fileName is left unchanged, so a path loaded earlier still takes
-        /// priority over these bytes.
+        /// what is later loaded. _fileName is cleared, so these bytes replace a path loaded earlier.
         /// </summary>
         public void LoadFromStream(byte[] objData)
         {
+            _fileName = string.Empty;
             _stream = objData;
             _pdfPageCount = 0;
         }
@@ -641,16 +641,18 @@ namespace AnnotationEngine.Domain.Engine
 
 				pdflFont = null;
 
-                // Releases the document before the final file is read. The bytes of that file are
-                // then read into the array and the file is deleted.
-                SetupFilesDispose(apdflDocument);
-
+                // As in SaveToFile, the source is compared with _fileName before SetupFilesDispose
+                // clears it, so a caller's own file is never deleted.
                 if (sourceFilePath != _fileName)
                 {
                     System.IO.File.Delete(sourceFilePath);
                 }
 
                 System.IO.File.Delete(redactedFilePath);
+
+                // Releases the document before the final file is read. The bytes of that file are
+                // then read into the array and the file is deleted.
+                SetupFilesDispose(apdflDocument);
             }
             
             // get a byte array of the stream
