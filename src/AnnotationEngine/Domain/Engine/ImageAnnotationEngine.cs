@@ -73,7 +73,7 @@ namespace AnnotationEngine.Domain.Engine
 					ThrowIfFileNotSelected();
 				
 					// Counts the frames within the image's first frame dimension, the pages of a TIFF.
-					_numPages = _image.GetFrameCount(new FrameDimension(_image.FrameDimensionsList[0])); 
+					_numPages = _image.GetFrameCount(PageDimension); 
 					
 					if (_numPages == 0) throw new System.IO.IOException(Literals.PageCountFailed);
 				}
@@ -104,7 +104,7 @@ namespace AnnotationEngine.Domain.Engine
 			int pages = NumberOfPages;
 
 			// A header or footer leaves the image one page (see AddWhiteSpace), so the loop ends there.
-			for (int currPage = 1; currPage <= pages && currPage <= _image.GetFrameCount(new FrameDimension(_image.FrameDimensionsList[0])); currPage++)
+			for (int currPage = 1; currPage <= pages && currPage <= _image.GetFrameCount(PageDimension); currPage++)
 			{
 				// Pages without an entry get a blank modification, so the loop below always has
 				// lists to test.
@@ -114,7 +114,7 @@ namespace AnnotationEngine.Domain.Engine
 				if (pm.Redactions.Count > 0 || pm.Highlights.Count > 0)
 				{
 					// Draws on the frame of currPage.
-					_image.SelectActiveFrame(new FrameDimension(_image.FrameDimensionsList[0]), currPage - 1);
+					_image.SelectActiveFrame(PageDimension, currPage - 1);
 					Graphics g = Graphics.FromImage(_image);
 
 					//Do Redactions
@@ -135,7 +135,7 @@ namespace AnnotationEngine.Domain.Engine
 					AddHeaderFooter(pm);
 			}
 			// A save in a format of one page writes the first page, as before any frame was selected.
-			_image.SelectActiveFrame(new FrameDimension(_image.FrameDimensionsList[0]), 0);
+			_image.SelectActiveFrame(PageDimension, 0);
 		}
 
 		/// <summary>
@@ -250,6 +250,14 @@ namespace AnnotationEngine.Domain.Engine
 		}
 
 		//---Member Functions
+
+		/// <summary>
+		/// The image's first frame dimension, whose frames are its pages (those of a TIFF).
+		/// </summary>
+		private FrameDimension PageDimension
+		{
+			get { return new FrameDimension(_image.FrameDimensionsList[0]); }
+		}
 
 		/// <summary>
 		/// Throws an exception if the user hasn't loaded a file into this engine.
