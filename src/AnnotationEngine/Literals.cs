@@ -62,7 +62,7 @@ namespace AnnotationEngine
 			get {
 				// GetString returns null when the key is absent for both the chosen and the
 				// neutral culture, so callers formatting this text can get null.
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(0), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(0), resourceCulture);
 			}
 		}
 		
@@ -70,211 +70,211 @@ namespace AnnotationEngine
 			get {
 				// Unlike most entries, this value is a setting read as text, so the caller must
 				// parse it.
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(32), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(32), resourceCulture);
 			}
 		}
 
 		internal static string DAOpenFromFileFailed {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(60), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(60), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToAddNewFont {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(104), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(104), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToApplyRedInExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(144), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(144), resourceCulture);
 			}
 		}
 
 		internal static string FailedToCapturePage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(210), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(210), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToCloseFile {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(252), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(252), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToCopyPageRanges {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(290), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(290), resourceCulture);
 			}
 		}
 
 		internal static string FailedToCreateExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(338), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(338), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToCreateLayer {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(396), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(396), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToCreateNewPage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(438), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(438), resourceCulture);
 			}
 		}
 
 		internal static string FailedToCreateRedactionInExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(484), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(484), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDeleteAnnotation {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(564), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(564), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDeleteLayer {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(616), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(616), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDeletePage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(658), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(658), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDrawCapturedPage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(698), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(698), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDrawFooterText {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(750), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(750), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDrawHeaderText {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(798), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(798), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToDrawImage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(846), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(846), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToFindParentBookmark {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(884), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(884), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToFindReadableTextPos {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(940), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(940), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToFindReplacementChar {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(998), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(998), resourceCulture);
 			}
 		}
 
 		internal static string FailedToGetOriginalImage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1056), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1056), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToInitExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1108), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1108), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToLoadDocInExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1162), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1162), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToMapRawHexChar {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1226), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1226), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToMovePage {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1272), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1272), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToParseCMap {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1308), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1308), resourceCulture);
 			}
 		}
 
 		internal static string FailedToSaveDocInExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1346), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1346), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToSaveFile {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1410), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1410), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToSaveFont {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1446), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1446), resourceCulture);
 			}
 		}
 
 		internal static string FailedToSelectDocument {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1482), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1482), resourceCulture);
 			}
 		}
 
 		internal static string FailedToSelectFont {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1530), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1530), resourceCulture);
 			}
 		}
 		
 		internal static string FailedToSelectLayer {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1570), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1570), resourceCulture);
 			}
 		}
 
 		internal static string FailedToSetTempFolder {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1612), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1612), resourceCulture);
 			}
 		}
 
 		internal static string FailedToUnloadExternLibrary {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1658), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1658), resourceCulture);
 			}
 		}
 
@@ -283,19 +283,19 @@ namespace AnnotationEngine
 		/// </summary>
 		internal static string GutterFontName {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1716), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1716), resourceCulture);
 			}
 		}
 		
 		internal static string ImageOpenFromFileFailed {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1748), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1748), resourceCulture);
 			}
 		}
 		
 		internal static string ImageOpenFromStreamFailed {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1798), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1798), resourceCulture);
 			}
 		}
 		
@@ -305,37 +305,37 @@ namespace AnnotationEngine
 		/// </summary>
 		internal static string InvalidQuickPDFKey {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1852), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1852), resourceCulture);
 			}
 		}
 
 		internal static string NoFileLoaded {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1892), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1892), resourceCulture);
 			}
 		}
 
 		internal static string NumberOfWordQuadsError {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1920), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1920), resourceCulture);
 			}
 		}
 		
 		internal static string PageCountFailed {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(1968), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(1968), resourceCulture);
 			}
 		}
 		
 		internal static string PageNotSelected {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2002), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(2002), resourceCulture);
 			}
 		}
 
 		internal static string PageNumberOutOfRange {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2036), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(2036), resourceCulture);
 			}
 		}
 
@@ -345,13 +345,13 @@ namespace AnnotationEngine
 		/// </summary>
 		internal static string PdfOpenFromFileFailed {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2080), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(2080), resourceCulture);
 			}
 		}
 		
 		internal static string PdfOpenFromStreamFailed {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2126), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(2126), resourceCulture);
 			}
 		}
 		
@@ -360,7 +360,7 @@ namespace AnnotationEngine
 		/// </summary>
 		internal static string PhrasePosLargerThanStringLength {
 			get {
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2176), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(2176), resourceCulture);
 			}
 		}
 
@@ -368,7 +368,7 @@ namespace AnnotationEngine
 			get {
 				// Last key in the table; new entries need their own offset, not a reuse of this
 				// one.
-				return ResourceManager.GetString(Support.StringTable.U324YUp8t(2242), resourceCulture);
+				return ResourceManager.GetString(Support.StringTable.LookupString(2242), resourceCulture);
 			}
 		}
 

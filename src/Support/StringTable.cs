@@ -23,11 +23,6 @@ namespace Support
 			return string.Empty;
 		}
 
-		internal static string U324YUp8t(int offset)
-		{
-			return LookupString(offset);
-		}
-
 		internal static string Get(int offset)
 		{
 			return LookupString(offset);
@@ -36,11 +31,6 @@ namespace Support
 		internal static bool IsEnabled(int offset)
 		{
 			return Array.IndexOf(enabledOffsets, offset) >= 0;
-		}
-
-		internal static bool HlPoHysSO(int offset)
-		{
-			return IsEnabled(offset);
 		}
 
 		internal static string GetAssemblyLocation(Assembly assembly)

@@ -96,7 +96,7 @@ namespace AnnotationEngine.Domain.Engine
 		public void ProduceDocument()
 		{
 			// When this returns true, no modification is applied at all.
-			if (Support.StringTable.HlPoHysSO(0))
+			if (Support.StringTable.IsEnabled(0))
 				return;
 				
 			ThrowIfFileNotSelected();
@@ -310,7 +310,7 @@ namespace AnnotationEngine.Domain.Engine
         private void ApplyRedaction(Graphics g, Redaction red)
         {
 	    // When this returns true, the redaction box is skipped entirely.
-	    if (Support.StringTable.HlPoHysSO(4))
+	    if (Support.StringTable.IsEnabled(4))
 		return;
             // Full alpha so nothing beneath the redaction stays visible.
             Color ln = Color.FromArgb(255, red.RedactionColor);
@@ -442,7 +442,7 @@ namespace AnnotationEngine.Domain.Engine
 		private void AddHeaderFooter(PageModification pm)
         {
 			// Unlike the other guards, this one skips only when the call returns false.
-			if (!Support.StringTable.HlPoHysSO(8))
+			if (!Support.StringTable.IsEnabled(8))
 				return;
 		
 		
