@@ -377,7 +377,7 @@ namespace AnnotationEngine.Domain.Engine
 			// Each edge is truncated separately. Example: quads (10,20)-(50,40) and (30,5)-(70,25)
 			// give x=10, y=5, w=60, h=35.
 			return new Rectangle((int)resX + Expander, (int)resY + Expander,
-				(int)resW - (int)resX - (int)(Expander*2), (int)resH - (int)resY - (int)(Expander*2));
+				(int)resW - (int)resX - Expander*2, (int)resH - (int)resY - Expander*2);
 		}
 
 		/// <summary>

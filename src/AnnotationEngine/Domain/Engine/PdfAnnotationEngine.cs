@@ -950,8 +950,6 @@ namespace AnnotationEngine.Domain.Engine
             {
                 WordDetail wd = new WordDetail();
 
-                int quadCount = aWord.Quads.Count;
-
                 foreach (Quad aQuad in aWord.Quads)
                     wd.Quads.Add(aQuad);
 
@@ -1033,8 +1031,7 @@ namespace AnnotationEngine.Domain.Engine
             // set column stamps if needed
             if (stamp.Left != "" && stamp.Left != null)
             {
-                int left1 = left;
-                matrix = new Datalogics.PDFL.Matrix(1, 0, 0, 1, left1, barHeight); //left column, here because the location doesn't change
+                matrix = new Datalogics.PDFL.Matrix(1, 0, 0, 1, left, barHeight); //left column, here because the location doesn't change
                 var textRun = new Datalogics.PDFL.TextRun(stamp.Left, pdflFont, pdflGraphicState, textState, matrix);
                 text.AddRun(textRun);
             }

@@ -107,8 +107,7 @@ namespace AnnotationEngine.Domain.Phrase
                     int endPos = postion_in_allwords_from_orginal_readable_text_No_Spaces + phraseToCheck.Length - 1;
 
                     int startPosWithSpaces = Position_In_AllWords_In_orginal_readable_text(readableText, postion_in_allwords_from_orginal_readable_text_No_Spaces);
-                    int endPosWithSpaces = 0;
-                    endPosWithSpaces = Position_In_AllWords_In_orginal_readable_text(readableText, endPos);
+                    int endPosWithSpaces = Position_In_AllWords_In_orginal_readable_text(readableText, endPos);
 
                     // readableText may contain "\n", so the matched span can cover several lines.
                     string matchedText = readableText.Substring(startPosWithSpaces, endPosWithSpaces - startPosWithSpaces + 1);
