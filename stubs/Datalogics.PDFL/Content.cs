@@ -161,20 +161,19 @@ namespace Datalogics.PDFL
 
         internal PdfDictionary ToXObject(PdfDocument document)
         {
-            List<double[]> points = new List<double[]>();
+            List<Point> points = new List<Point>();
             foreach (Element element in elements)
             {
                 if (element is Path)
-                    points.AddRange(((Path)element).Rects.SelectMany(r => new[] { new[] { r.Left, r.Bottom }, new[] { r.Right, r.Top } }));
+                    points.AddRange(((Path)element).Rects.SelectMany(r => new[] { new Point(r.Left, r.Bottom), new Point(r.Right, r.Top) }));
                 if (element is Text)
-                    points.AddRange(((Text)element).Runs.Select(run => new[] { run.Matrix.H, run.Matrix.V }));
+                    points.AddRange(((Text)element).Runs.Select(run => new Point(run.Matrix.H, run.Matrix.V)));
             }
 
             PdfDictionary form = new PdfDictionary(document);
             form.Elements.SetName("/Type", "/XObject");
             form.Elements.SetName("/Subtype", "/Form");
-            form.Elements["/BBox"] = points.Count == 0 ? new PdfRectangle() :
-                new Rect(points.Min(p => p[0]), points.Min(p => p[1]), points.Max(p => p[0]), points.Max(p => p[1])).ToPdfRectangle();
+            form.Elements["/BBox"] = Rect.Around(points).ToPdfRectangle();
             PdfDictionary resources = new PdfDictionary(document);
             form.Elements["/Resources"] = resources;
             string prefix = "";
@@ -320,7 +319,7 @@ namespace Datalogics.PDFL
         private Color color;
 
         public HighlightAnnotation(Page page, IList<Quad> quads)
-            : base(page, "/Highlight", Bounds(quads))
+            : base(page, "/Highlight", Rect.Around(quads.SelectMany(q => q.Corners)))
         {
             this.quads = quads;
             // QuadPoints take each quad's corners as top-left, top-right, bottom-left, bottom-right.
@@ -347,7 +346,7 @@ namespace Datalogics.PDFL
             Content content = new Content();
             foreach (Quad quad in quads)
             {
-                Rect bounds = Bounds(new[] { quad });
+                Rect bounds = Rect.Around(quad.Corners);
                 Path path = new Path();
                 path.GraphicState = new GraphicState { FillColor = color };
                 path.PaintOp = PathPaintOpFlags.Fill;
@@ -357,14 +356,6 @@ namespace Datalogics.PDFL
             Form form = new Form(content);
             form.Multiply = true;
             return form;
-        }
-
-        private static Rect Bounds(IEnumerable<Quad> quads)
-        {
-            List<Point> corners = quads.SelectMany(q => q.Corners).ToList();
-            if (corners.Count == 0)
-                return new Rect(0, 0, 0, 0);
-            return new Rect(corners.Min(p => p.H), corners.Min(p => p.V), corners.Max(p => p.H), corners.Max(p => p.V));
         }
     }
 

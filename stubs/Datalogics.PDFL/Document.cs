@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Content;
@@ -270,6 +271,17 @@ namespace Datalogics.PDFL
         public double Top { get; private set; }
         public double Width { get { return Right - Left; } }
         public double Height { get { return Top - Bottom; } }
+
+        /// <summary>
+        /// The smallest rectangle around the points; an empty one at 0,0 when there are none.
+        /// </summary>
+        internal static Rect Around(IEnumerable<Point> points)
+        {
+            List<Point> all = points.ToList();
+            if (all.Count == 0)
+                return new Rect(0, 0, 0, 0);
+            return new Rect(all.Min(p => p.H), all.Min(p => p.V), all.Max(p => p.H), all.Max(p => p.V));
+        }
 
         internal PdfRectangle ToPdfRectangle()
         {
